@@ -22,8 +22,8 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     /// <summary>
-    /// The local player's ID seeds both the sync param and localGameParam. If no team entry matches
-    /// localPlayerID, those keep their defaults.
+    /// The local player's ID seeds the sync param, and its ID, name and role seed localGameParam. If
+    /// no team entry matches localPlayerID, those keep their defaults.
     /// </summary>
     private void InitPlayerPreafab()
     {
@@ -41,6 +41,8 @@ public class GameManager : MonoSingleton<GameManager>
                 syncParam.playerID = MonoSingleton<PlayerManager>.Instance.teamList[i].PlayerID;
                 playerParameter.localSyncParam = syncParam;
                 gameParameter.localGameParam.playerID = MonoSingleton<PlayerManager>.Instance.teamList[i].PlayerID;
+                gameParameter.localGameParam.username = MonoSingleton<PlayerManager>.Instance.teamList[i].Username;
+                gameParameter.localGameParam.roleID = MonoSingleton<PlayerManager>.Instance.teamList[i].Role;
             }
         }
     }

@@ -11,6 +11,7 @@ using UnityEngine;
 public class PhotonEngine : MonoBehaviour, IPhotonPeerListener
 {
     public static PhotonEngine _Instance;
+    public string serverAddress = "203.0.113.10:5055";
     /// <summary>
     /// One handler per code; a second Add with the same code throws.
     /// </summary>
@@ -44,7 +45,7 @@ public class PhotonEngine : MonoBehaviour, IPhotonPeerListener
         // The peer is static, so every caller of Peer shares the connection created here.
         peer = new PhotonPeer(this, ConnectionProtocol.Udp);
         //连接服务器
-        peer.Connect("203.0.113.10:5055", "ChairServer");
+        peer.Connect(serverAddress, "ChairServer");
     }
     void Update()
     {
