@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One game as the start runs it, in its own load context so that several games (each with the
+/// engine's and the scripts' statics) share the test process; the clock runs faster than real time.
+/// </summary>
+public sealed class Player
+{
+    static readonly string[] own = { "example", "Game", "UnityEngine", "Photon", "Common" };
+    readonly AssemblyLoadContext context = new Context();
+    readonly object game;
+    public readonly string Folder;
+
+    class Context : AssemblyLoadContext
+    {
+        protected override Assembly Load(AssemblyName name) =>
+            own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+    }
+
+    public Player(int port, string folder = null, string scene = "StartScene")
+    {
+        Folder = folder ?? Directory.CreateTempSubdirectory().FullName;
+        Type type = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "example.dll")).GetType("Example.Game");
+        game = Activator.CreateInstance(type, "127.0.0.1:" + port, Folder, scene, false, false);
+    }
+
+    public string Do(params string[] commands) => string.Join("\n", commands.Select(c => (string)game.GetType().GetMethod("Do").Invoke(game, new object[] { c })));
+
+    /// <summary>Calls a static method of a class loaded in this game.</summary>
+    public object Call(string assembly, string type, string method, params object[] args) =>
+        context.Assemblies.First(a => a.GetName().Name == assembly).GetType(type).GetMethod(method).Invoke(null, args);
+
+    /// <summary>From the start to the lobby with a name registered and logged in.</summary>
+    public Player Register(string name)
+    {
+        Do("wait 6", "type Username " + name, "tap RegisterBtn", "wait 1");
+        return this;
+    }
+
+    /// <summary>Runs several games side by side for the given seconds.</summary>
+    public static string Wait(double seconds, params Player[] players)
+    {
+        string log = "";
+        for (double t = 0; t < seconds - 1e-6; t += 0.1) foreach (Player p in players) log += p.Do("wait 0.1") + "\n";
+        return log;
+    }
+}
+
+/// <summary>The server stand-in on a free port, for one test.</summary>
+public sealed class Server : IDisposable
+{
+    readonly ChairServer.Server server;
+    public int Port => server.Port;
+
+    public Server(int roomSize = 1, string version = null)
+    {
+        server = new ChairServer.Server(0, roomSize, version);
+        server.RunInBackground();
+    }
+
+    public void Dispose() => server.Stop();
+}
