@@ -102,8 +102,7 @@ namespace ChairServer
         {
             if (m.Kind == Message.Connect)
             {
-                Peer fresh = new Peer { ID = ++lastID, EndPoint = from };
-                peers[from] = fresh;
+                if (!peers.TryGetValue(from, out Peer fresh)) peers[from] = fresh = new Peer { ID = ++lastID, EndPoint = from };
                 Send(fresh, new Message { Kind = Message.Connected, Parameters = new Dictionary<byte, object> { { 0, fresh.ID } } });
                 return;
             }

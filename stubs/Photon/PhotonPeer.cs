@@ -129,11 +129,11 @@ namespace ExitGames.Client.Photon
             return true;
         }
 
-        /// <summary>Hands what arrived to the listener on the caller's thread; keeps the connection alive with a ping each second.</summary>
+        /// <summary>Hands what arrived to the listener on the caller's thread; repeats an unanswered connect and keeps the connection alive with a ping each second.</summary>
         public void Service()
         {
             if (udp == null) return;
-            if (PeerState == PeerStateValue.Connected && sinceSent.ElapsedMilliseconds > 1000) Send(new Message { Kind = Message.Ping });
+            if (PeerState != PeerStateValue.Disconnected && sinceSent.ElapsedMilliseconds > 1000) Send(new Message { Kind = PeerState == PeerStateValue.Connected ? Message.Ping : Message.Connect });
             while (true)
             {
                 Message m;
