@@ -78,8 +78,9 @@ namespace Example
                         Press(Target(words[1]), false, true);
                         break;
                     case "tap":
-                        Press(Target(words[1]), true, true);
-                        Target(words[1]).GetComponent<Button>()?.onClick.Invoke();
+                        GameObject target = Target(words[1]);
+                        Press(target, true, true);
+                        target.GetComponent<Button>()?.onClick.Invoke();
                         break;
                     case "type":
                         Target(words[1]).GetComponent<InputField>().text = words.Length > 2 ? words[2] : "";
@@ -124,6 +125,8 @@ namespace Example
                 if (o.GetComponent<Button>() != null || o.GetComponent<EventTriggerListener>() != null) Engine.Print("[" + o.name + "]");
                 SkinController skin = o.GetComponent<SkinController>();
                 if (skin != null) Engine.Print(o.name + " skin " + (skin.meshFilter.mesh == null ? "none" : skin.meshFilter.mesh.name));
+                Phone phone = o.GetComponent<Phone>();
+                if (phone != null) Engine.Print("phone " + phone.audioName + " at " + o.transform.position);
                 if (o.GetComponent<Camera>() != null) Engine.Print("camera at " + o.transform.position);
                 PlayerController chair = o.GetComponent<PlayerController>();
                 if (chair != null) Engine.Print("chair " + chair.usernameText.text + " at " + chair.PlayerRigidbody.transform.position);

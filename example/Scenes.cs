@@ -226,7 +226,7 @@ namespace Example
             return go;
         }
 
-        /// <summary>A glass pane across the lanes at z = 4, the checkpoint at z = 8 and a pit that revives at z = 12.</summary>
+        /// <summary>A glass pane across the lanes at z = 4, the checkpoint at z = 8 and a pit in the first two lanes at z = 12 that revives in the third lane at z = 10.</summary>
         static GameObject Parkour()
         {
             GameObject go = Room(LevelType.Parkour, "跑酷", "撞碎玻璃，小心坑洞！");
@@ -234,8 +234,8 @@ namespace Example
             glass.AddComponent<MeshFilter>().mesh = UnitCube();
             glass.AddComponent<MeshRenderer>().material = new Material { name = "Glass" };
             glass.AddComponent<Glass>();
-            Box("Archive", go, new Vector3(3, 0, 8), new Vector3(10, 1, 1), "Archive").AddComponent<ArchivePoint>().revivePos = new Vector3(3, 0, 8);
-            Box("Revive", go, new Vector3(3, 0, 12), new Vector3(10, 1, 1), "Revive");
+            Box("Archive", go, new Vector3(3, 0, 8), new Vector3(10, 1, 1), "Archive").AddComponent<ArchivePoint>().revivePos = new Vector3(5, 0, 10);
+            Box("Revive", go, new Vector3(1, 0, 12), new Vector3(4, 1, 1), "Revive");
             return go;
         }
 
