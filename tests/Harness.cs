@@ -40,8 +40,17 @@ public sealed class Player
     /// <summary>From the start to the lobby with a name registered and logged in.</summary>
     public Player Register(string name)
     {
-        Do("wait 6", "type Username " + name, "tap RegisterBtn", "wait 1");
+        if (!Do("wait 6").Contains("Connect")) Until("Connect");
+        Do("type Username " + name, "tap RegisterBtn", "wait 1");
         return this;
+    }
+
+    /// <summary>Runs the game until the marker is printed, as network replies take real time.</summary>
+    public string Until(string marker, double seconds = 60)
+    {
+        string log = "";
+        for (double t = 0; t < seconds && !log.Contains(marker); t += 0.1) log += Do("wait 0.1") + "\n";
+        return log;
     }
 
     /// <summary>Runs several games side by side for the given seconds.</summary>
