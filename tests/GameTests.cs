@@ -146,4 +146,48 @@ public class GameTests
         Assert.Contains("[WatchAD]", final);
         Assert.DoesNotContain("Board", player.Do("tap CloseBtn", "look"));
     }
+
+    [Fact]
+    public void APlayerWhoLeavesAfterTheOthersPassedEndsTheLevelForThem()
+    {
+        using Server server = new Server(2);
+        Player alice = new Player(server.Port).Register("Alice");
+        Player bob = new Player(server.Port).Register("Bob");
+        alice.Do("tap MatchBtn");
+        bob.Do("tap MatchBtn");
+        alice.Until("Scene: GameScene");
+        bob.Until("Scene: GameScene");
+        Player.Wait(3.5, alice, bob);
+        alice.Do("down LeftKickOut", "down RightKickOut");
+        Player.Wait(4, alice, bob);
+        Assert.DoesNotContain("chair Alice", bob.Do("look"));
+
+        string left = alice.Until("中途有玩家退出", 600) + alice.Do("look");
+        Assert.Contains("Score/Board/Item0/Username: Alice", left);
+        Assert.DoesNotContain("Bob", left);
+        string next = alice.Do("wait 5", "look");
+        Assert.Contains("Explain/Panel/Title: 上班", next);
+        Assert.DoesNotContain("chair Bob", next);
+    }
+
+    [Fact]
+    public void AfterTheFinalScoreAWatchedVideoPaysTwentyCoinsAndBackReturnsToTheLobby()
+    {
+        using Server server = new Server();
+        Player player = Solo(server, out _);
+        foreach (string level in new[] { "Audio: Work", "Audio: Parkour" })
+        {
+            player.Do("wait 3.5");
+            Drive(player, 4);
+            player.Until(level);
+        }
+        player.Do("wait 3.5");
+        Assert.Contains("[WatchAD]", Drive(player, 4));
+        Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", player.Do("tap WatchAD"));
+        string lobby = player.Do("tap BackBtn") + player.Until("Scene: LabbyScene") + player.Do("wait 0.5", "look");
+        Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", lobby);
+        Assert.Contains("LabbyUIForm/Coin: 20", lobby);
+        Assert.DoesNotContain("Dummy", lobby);
+        Assert.DoesNotContain("[RegisterBtn]", lobby);
+    }
 }

@@ -41,7 +41,9 @@ public sealed class Player
     public Player Register(string name)
     {
         if (!Do("wait 6").Contains("Connect")) Until("Connect");
-        Do("type Username " + name, "tap RegisterBtn", "wait 1");
+        // The word list loads in real time; until then the form answers 异常 and stays open.
+        for (int i = 0; i < 100 && Do("look").Contains("[RegisterBtn]"); i++) Do("type Username " + name, "tap RegisterBtn", "wait 0.1");
+        Do("wait 1");
         return this;
     }
 
