@@ -43,7 +43,15 @@ namespace UnityEngine
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (method == null) throw new MissingMethodException(javaInterface, methodName);
-            method.Invoke(this, args);
+            // As on the phone, an exception in a callback is logged and does not reach the caller.
+            try
+            {
+                method.Invoke(this, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+            }
             return null;
         }
     }
