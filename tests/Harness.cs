@@ -24,6 +24,9 @@ public sealed class Player
             own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
     }
 
+    /// <summary>The lobby's app check asks a server on the internet; in tests it goes through a dead proxy and fails.</summary>
+    static Player() => System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:9", true);
+
     public Player(int port, string folder = null, string scene = "StartScene")
     {
         Folder = folder ?? Directory.CreateTempSubdirectory().FullName;
@@ -33,9 +36,16 @@ public sealed class Player
 
     public string Do(params string[] commands) => string.Join("\n", commands.Select(c => (string)game.GetType().GetMethod("Do").Invoke(game, new object[] { c })));
 
-    /// <summary>Calls a static method of a class loaded in this game.</summary>
-    public object Call(string assembly, string type, string method, params object[] args) =>
-        context.Assemblies.First(a => a.GetName().Name == assembly).GetType(type).GetMethod(method).Invoke(null, args);
+    Type Find(string assembly, string type) => context.Assemblies.First(a => a.GetName().Name == assembly).GetType(type);
+
+    /// <summary>Calls a static method of a class loaded in this game and returns what it printed.</summary>
+    public string Call(string assembly, string type, string method, params object[] args)
+    {
+        var log = (System.Collections.Generic.List<string>)Find("UnityEngine", "UnityEngine.Engine").GetField("Log").GetValue(null);
+        int from = log.Count;
+        Find(assembly, type).GetMethod(method).Invoke(null, args);
+        return string.Join("\n", log.Skip(from));
+    }
 
     /// <summary>From the start to the lobby with a name registered and logged in.</summary>
     public Player Register(string name)
