@@ -12,6 +12,19 @@ public class GameTests
         return player;
     }
 
+    /// <summary>A two-player room of Alice and Bob, the explanation over.</summary>
+    static (Player, Player) Pair(Server server)
+    {
+        Player alice = new Player(server.Port).Register("Alice");
+        Player bob = new Player(server.Port).Register("Bob");
+        alice.Do("tap MatchBtn");
+        bob.Do("tap MatchBtn");
+        alice.Until("Scene: GameScene");
+        bob.Until("Scene: GameScene");
+        Player.Wait(3.5, alice, bob);
+        return (alice, bob);
+    }
+
     /// <summary>Kicks with both feet for the given seconds.</summary>
     static string Drive(Player player, double seconds) =>
         player.Do("down LeftKickOut", "down RightKickOut", "wait " + seconds.ToString(CultureInfo.InvariantCulture), "up LeftKickOut", "up RightKickOut", "look");
@@ -45,13 +58,7 @@ public class GameTests
     public void FeetSentThroughTheServerMoveAndTurnTheChairOnEveryScreenAndTheCameraFollows()
     {
         using Server server = new Server(2);
-        Player alice = new Player(server.Port).Register("Alice");
-        Player bob = new Player(server.Port).Register("Bob");
-        alice.Do("tap MatchBtn");
-        bob.Do("tap MatchBtn");
-        alice.Until("Scene: GameScene");
-        bob.Until("Scene: GameScene");
-        Player.Wait(3.5, alice, bob);
+        (Player alice, Player bob) = Pair(server);
         float[] before = Chair(alice.Do("look"), "Alice");
         alice.Do("down LeftKickOut", "down RightKickOut");
         Player.Wait(0.5, alice, bob);
@@ -151,13 +158,7 @@ public class GameTests
     public void APlayerWhoLeavesAfterTheOthersPassedEndsTheLevelForThem()
     {
         using Server server = new Server(2);
-        Player alice = new Player(server.Port).Register("Alice");
-        Player bob = new Player(server.Port).Register("Bob");
-        alice.Do("tap MatchBtn");
-        bob.Do("tap MatchBtn");
-        alice.Until("Scene: GameScene");
-        bob.Until("Scene: GameScene");
-        Player.Wait(3.5, alice, bob);
+        (Player alice, Player bob) = Pair(server);
         alice.Do("down LeftKickOut", "down RightKickOut");
         Player.Wait(4, alice, bob);
         Assert.DoesNotContain("chair Alice", bob.Do("look"));
