@@ -89,7 +89,7 @@ public class GameTests
         Assert.DoesNotContain("chair Alice", passed);
         Assert.DoesNotContain("[CloseBtn]", passed);
         Assert.DoesNotContain("[LeftKickOut]", passed);
-        string next = player.Do("wait 5", "look");
+        string next = player.Until("Audio: Work") + player.Do("look");
         Assert.Contains("Explain/Panel/Title: 上班", next);
         Assert.DoesNotContain("Score/Board", next);
         Assert.Contains("chair Alice at (0.00, 0.00, 0.00)", next);
@@ -102,10 +102,10 @@ public class GameTests
         Player player = Solo(server, out _);
         Assert.Contains("DontBeLate/Countdown: \n", player.Do("wait 9.5", "look"));
         Assert.Contains("DontBeLate/Countdown: 28", player.Do("wait 2", "look"));
-        string timeOut = player.Do("wait 29", "look");
+        string timeOut = player.Do("wait 30", "look");
         Assert.Contains("结束本轮游戏", timeOut);
         Assert.Contains("Score/Board/Item0/Score: 0", timeOut);
-        Assert.Contains("Explain/Panel/Title: 上班", player.Do("wait 5", "look"));
+        Assert.Contains("Explain/Panel/Title: 上班", player.Until("Audio: Work") + player.Do("look"));
     }
 
     [Fact]
@@ -161,34 +161,43 @@ public class GameTests
         (Player alice, Player bob) = Pair(server);
         alice.Do("down LeftKickOut", "down RightKickOut");
         Player.Wait(4, alice, bob);
-        Assert.DoesNotContain("chair Alice", bob.Do("look"));
+        string passed = bob.Do("look");
+        Assert.Contains("Popup/Panel/Username: Alice", passed);
+        Assert.DoesNotContain("chair Alice", passed);
 
         string left = alice.Until("中途有玩家退出", 600) + alice.Do("look");
         Assert.Contains("Score/Board/Item0/Username: Alice", left);
         Assert.DoesNotContain("Bob", left);
-        string next = alice.Do("wait 5", "look");
+        string next = alice.Do("wait 5.5", "look");
         Assert.Contains("Explain/Panel/Title: 上班", next);
         Assert.DoesNotContain("chair Bob", next);
     }
 
     [Fact]
-    public void AfterTheFinalScoreAWatchedVideoPaysTwentyCoinsAndBackReturnsToTheLobby()
+    public void AfterTheFinalScoreAWatchedVideoPaysTwentyCoinsAndBackReturnsToTheLobbyWhileTheOthersSeeTheQuit()
     {
-        using Server server = new Server();
-        Player player = Solo(server, out _);
-        foreach (string level in new[] { "Audio: Work", "Audio: Parkour" })
+        using Server server = new Server(2);
+        (Player alice, Player bob) = Pair(server);
+        foreach (string level in new[] { "Audio: Work", "Audio: Parkour", null })
         {
-            player.Do("wait 3.5");
-            Drive(player, 4);
-            player.Until(level);
+            alice.Do("down LeftKickOut", "down RightKickOut");
+            bob.Do("down LeftKickOut", "down RightKickOut");
+            Player.Wait(4, alice, bob);
+            if (level == null) break;
+            alice.Until(level);
+            bob.Until(level);
+            Player.Wait(3.5, alice, bob);
         }
-        player.Do("wait 3.5");
-        Assert.Contains("[WatchAD]", Drive(player, 4));
-        Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", player.Do("tap WatchAD"));
-        string lobby = player.Do("tap BackBtn") + player.Until("Scene: LabbyScene") + player.Do("wait 0.5", "look");
+        Assert.Contains("Score/Board/Item1/Username", bob.Do("look"));
+        Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", alice.Do("tap WatchAD"));
+        string lobby = alice.Do("tap BackBtn") + alice.Until("Scene: LabbyScene") + alice.Do("wait 0.5", "look");
         Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", lobby);
         Assert.Contains("LabbyUIForm/Coin: 20", lobby);
         Assert.DoesNotContain("Dummy", lobby);
         Assert.DoesNotContain("[RegisterBtn]", lobby);
+
+        string left = bob.Do("wait 0.5", "look");
+        Assert.Contains("Score/Board/Item0/Username: Bob", left);
+        Assert.DoesNotContain("Item1", left);
     }
 }

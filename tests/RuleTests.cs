@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.IO;
 using System.Reflection;
+using System.Xml.Serialization;
 using Common;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -54,5 +56,37 @@ public class RuleTests
         photon.OnOperationResponse(new OperationResponse { OperationCode = (byte)OperationCode.Login });
         Assert.Equal("Error: 没找到对应响应处理对象", Engine.Log.Skip(from).Single());
         Assert.Throws<NullReferenceException>(() => photon.OnEvent(new EventData { Code = (byte)EventCode.Match }));
+    }
+
+    [Fact]
+    public void AnEchoPlacesOtherChairsButOnlyStoresTheLocalOnesFeet()
+    {
+        GameObject manager = new GameObject("GameManager");
+        GameParameter game = manager.AddComponent<GameParameter>();
+        PlayerParameter sync = manager.AddComponent<PlayerParameter>();
+        typeof(PlayerParameter).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sync, null);
+        sync.localSyncParam = new SyncParam { playerID = 1 };
+        PlayerController Chair(int playerID)
+        {
+            PlayerController chair = new GameObject("Player").AddComponent<PlayerController>();
+            chair.PlayerRigidbody = new GameObject("Chair").AddComponent<Rigidbody>();
+            game.playerControllerDic[playerID] = chair;
+            return chair;
+        }
+        string Echo(int playerID)
+        {
+            StringWriter xml = new StringWriter();
+            new XmlSerializer(typeof(SyncParam)).Serialize(xml, new SyncParam { playerID = playerID, leftKickOut = true, pos = new Vector3(0, 0, 5) });
+            return xml.ToString();
+        }
+        PlayerController mine = Chair(1), other = Chair(2);
+
+        sync.SyncPlayerParam(Echo(1));
+        sync.SyncPlayerParam(Echo(2));
+        sync.SyncPlayerParam(Echo(3));
+        Assert.Equal(0, mine.PlayerRigidbody.transform.position.z);
+        Assert.True(mine.syncParam.leftKickOut);
+        Assert.Equal(5, other.PlayerRigidbody.transform.position.z);
+        Assert.True(other.syncParam.leftKickOut);
     }
 }
