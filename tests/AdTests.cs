@@ -49,7 +49,7 @@ public class AdTests
     }
 
     [Fact]
-    public void ThePackageListIsFetchedForTheGameAndAnUnreachableServerIsAWebException()
+    public async Task ThePackageListIsFetchedForTheGameAndAnUnreachableServerIsAWebException()
     {
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
@@ -69,7 +69,7 @@ public class AdTests
             return context.Request.Url.PathAndQuery;
         });
         PackageModel model = CheckApkInstall.HttpGet("http://127.0.0.1:" + port, "/list/", "7");
-        Assert.Equal("/list/?gameid=7", asked.Result);
+        Assert.Equal("/list/?gameid=7", await asked);
         Assert.Equal(new[] { "com.example.box" }, model.expected);
         Assert.Equal("http://example.com/get", model.gameurl);
     }
