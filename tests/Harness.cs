@@ -53,7 +53,7 @@ public sealed class Player
         if (!Do("wait 6").Contains("Connect")) Until("Connect");
         // The word list loads in real time; until then the form answers 异常 and stays open.
         for (int i = 0; i < 100 && Do("look").Contains("[RegisterBtn]"); i++) Do("type Username " + name, "tap RegisterBtn", "wait 0.1");
-        Do("wait 1");
+        Look("LabbyUIForm/Hint: ", 5);
         return this;
     }
 
@@ -63,6 +63,14 @@ public sealed class Player
         string log = "";
         for (double t = 0; t < seconds && !log.Contains(marker); t += 0.1) log += Do("wait 0.1") + "\n";
         return log;
+    }
+
+    /// <summary>Looks until the screen shows the expected text, as server replies take real time.</summary>
+    public string Look(string expected, double seconds = 30)
+    {
+        string look = Do("look");
+        for (double t = 0; t < seconds && !look.Contains(expected); t += 0.1) look = Do("wait 0.1", "look");
+        return look;
     }
 
     /// <summary>Runs several games side by side for the given seconds.</summary>

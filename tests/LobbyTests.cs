@@ -29,11 +29,12 @@ public class LobbyTests
         string refused = "";
         for (int i = 0; i < 100 && !refused.Contains("敏感"); i++) refused = player.Do("type Username 我是客服", "tap RegisterBtn", "wait 0.1", "look");
         Assert.Contains("RegisterHint: 用户名存在敏感词汇", refused);
-        string accepted = player.Do("type Username abcdefghij", "tap RegisterBtn", "wait 0.5", "look");
+        player.Do("type Username abcdefghij", "tap RegisterBtn");
+        string accepted = player.Look("Hint: 登录成功");
         Assert.Contains("LabbyUIForm/Hint: 登录成功", accepted);
         Assert.DoesNotContain("[RegisterBtn]", accepted);
 
-        string again = new Player(server.Port, player.Folder).Do("wait 7", "look");
+        string again = new Player(server.Port, player.Folder).Look("Hint: 登录成功");
         Assert.DoesNotContain("[RegisterBtn]", again);
         Assert.Contains("LabbyUIForm/Hint: 登录成功", again);
     }
@@ -63,12 +64,14 @@ public class LobbyTests
         Assert.Contains("Role1/Text: 选择", bought);
         Assert.Contains("Hint: 金币不足", player.Do("tap Role2", "look"));
 
-        string selected = player.Do("tap Role0", "wait 0.5", "look");
+        player.Do("tap Role0");
+        string selected = player.Look("Hint: 应用成功");
         Assert.Contains("Model skin 0", selected);
         Assert.Contains("Hint: 应用成功", selected);
-        Assert.Contains("Model skin 1", player.Do("tap Role1", "wait 0.5", "look"));
+        player.Do("wait 3", "tap Role1");
+        Assert.Contains("Model skin 1", player.Look("Hint: 应用成功"));
 
-        string again = new Player(server.Port, player.Folder).Do("wait 7", "look");
+        string again = new Player(server.Port, player.Folder).Look("Hint: 登录成功");
         Assert.Contains("Role1/Text: 选择", again);
         Assert.Contains("LabbyUIForm/Coin: 10", again);
         Assert.Contains("Model skin 1", again);
@@ -83,24 +86,28 @@ public class LobbyTests
         alice.Do("tap MatchBtn");
         Assert.Contains("Load/Matching: 匹配中...", alice.Do("wait 0.5", "look"));
         bob.Do("tap MatchBtn");
-        Player.Wait(0.5, alice, bob);
-        string seen = alice.Do("look");
+        string seen = alice.Look("Dummy/Canvas/Username: Bob");
         Assert.Contains("Dummy/Canvas/Username: Bob", seen);
         Assert.Contains("LabbyUIForm/Coin: 0", seen);
         Assert.DoesNotContain("Matching", seen);
-        Assert.Contains("Dummy/Canvas/Username: Alice", bob.Do("look"));
-        Assert.Contains("Scene: GameScene", Player.Wait(3.5, alice, bob));
+        Assert.Contains("Dummy/Canvas/Username: Alice", bob.Look("Dummy/Canvas/Username: Alice"));
+        Assert.Contains("Scene: GameScene", alice.Until("Scene: GameScene"));
     }
 
     [Fact]
-    public void CancellingWhileQueuedLeavesTheQueue()
+    public void CancellingWhileQueuedLeavesTheQueueAndCancellingTooLateFails()
     {
         using Server server = new Server(2);
         Player player = new Player(server.Port).Register("Alice");
-        string cancelled = player.Do("tap MatchBtn", "wait 0.2", "tap CancelBtn", "wait 0.5", "look");
+        player.Do("tap MatchBtn", "wait 0.2", "tap CancelBtn");
+        string cancelled = player.Look("Hint: 取消匹配");
         Assert.Contains("Hint: 取消匹配", cancelled);
         Assert.DoesNotContain("Matching", cancelled);
         new Player(server.Port).Register("Bob").Do("tap MatchBtn");
         Assert.DoesNotContain("Dummy", player.Do("wait 1", "look"));
+
+        player.Do("wait 3", "tap MatchBtn", "tap CancelBtn");
+        Assert.Contains("Hint: 取消失败", player.Look("Hint: 取消失败"));
+        Assert.Contains("Dummy/Canvas/Username: Bob", player.Look("Dummy/Canvas/Username: Bob"));
     }
 }
