@@ -16,9 +16,20 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            download = url.StartsWith("file://")
-                ? Task.Run(() => System.IO.File.ReadAllText(new Uri(url).LocalPath))
-                : new HttpClient().GetStringAsync(url);
+            download = url.StartsWith("file://") ? ReadFile(new Uri(url).LocalPath) : new HttpClient().GetStringAsync(url);
+        }
+
+        /// <summary>A local file is read at once, as it takes no time worth a frame.</summary>
+        static Task<string> ReadFile(string path)
+        {
+            try
+            {
+                return Task.FromResult(System.IO.File.ReadAllText(path));
+            }
+            catch (Exception e)
+            {
+                return Task.FromException<string>(e);
+            }
         }
 
         public bool isDone => download.IsCompleted;
