@@ -34,7 +34,14 @@ public sealed class Player
         game = Activator.CreateInstance(type, "127.0.0.1:" + port, Folder, scene, false, false);
     }
 
-    public string Do(params string[] commands) => string.Join("\n", commands.Select(c => (string)game.GetType().GetMethod("Do").Invoke(game, new object[] { c })));
+    readonly System.Text.StringBuilder printed = new System.Text.StringBuilder();
+
+    public string Do(params string[] commands)
+    {
+        string lines = string.Join("\n", commands.Select(c => (string)game.GetType().GetMethod("Do").Invoke(game, new object[] { c })));
+        printed.Append(lines).Append('\n');
+        return lines;
+    }
 
     Type Find(string assembly, string type) => context.Assemblies.First(a => a.GetName().Name == assembly).GetType(type);
 
@@ -50,10 +57,11 @@ public sealed class Player
     /// <summary>From the start to the lobby with a name registered and logged in.</summary>
     public Player Register(string name)
     {
-        if (!Do("wait 6").Contains("Connect")) Until("Connect");
+        Look("[RegisterBtn]");
+        for (int i = 0; i < 600 && !printed.ToString().Split('\n').Contains("Connect"); i++) Do("wait 0.1");
         // The word list loads in real time; until then the form answers 异常 and stays open.
         for (int i = 0; i < 100 && Do("look").Contains("[RegisterBtn]"); i++) Do("type Username " + name, "tap RegisterBtn", "wait 0.1");
-        Look("LabbyUIForm/Hint: ", 5);
+        Look("LabbyUIForm/Hint: ");
         return this;
     }
 
