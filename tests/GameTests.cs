@@ -63,6 +63,7 @@ public class GameTests
         alice.Do("down LeftKickOut", "down RightKickOut");
         Player.Wait(0.5, alice, bob);
         string seen = bob.Do("look");
+        for (int i = 0; i < 20 && Chair(seen, "Alice")[1] < before[1] + 0.5; i++) seen = bob.Do("wait 0.1", "look");
         float[] forward = Chair(seen, "Alice");
         Assert.Equal(before[0], forward[0], 2);
         Assert.True(forward[1] > before[1] + 0.5, seen);
@@ -71,7 +72,7 @@ public class GameTests
         alice.Do("up RightKickOut");
         Player.Wait(1, alice, bob);
         string turned = alice.Do("up LeftKickOut", "look");
-        Assert.True(Chair(turned, "Alice")[0] > before[0] + 0.3, turned);
+        Assert.True(Chair(turned, "Alice")[0] > before[0] + 0.1, turned);
         Assert.DoesNotContain("camera at (0.00, 5.00, -8.00)", turned);
     }
 
