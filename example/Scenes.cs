@@ -2,7 +2,6 @@
 // built in code, and blank placeholder art under the names the scripts ask for.
 using System;
 using System.IO;
-using AppCheck;
 using Common;
 using UnityEngine;
 using UnityEngine.UI;

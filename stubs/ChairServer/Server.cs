@@ -53,12 +53,7 @@ namespace ChairServer
             server.Run();
         }
 
-        public Thread RunInBackground()
-        {
-            Thread thread = new Thread(Run) { IsBackground = true };
-            thread.Start();
-            return thread;
-        }
+        public void RunInBackground() => new Thread(Run) { IsBackground = true }.Start();
 
         public void Stop()
         {

@@ -10,10 +10,10 @@ using System.Net.Sockets;
 
 namespace ExitGames.Client.Photon
 {
-    public enum ConnectionProtocol { Udp, Tcp }
+    public enum ConnectionProtocol { Udp }
     public enum PeerStateValue { Disconnected, Connecting, Connected }
-    public enum StatusCode { Connect = 1024, Disconnect = 1025 }
-    public enum DebugLevel { OFF, ERROR, WARNING, INFO, ALL }
+    public enum StatusCode { Connect = 1024 }
+    public enum DebugLevel { ERROR = 1 }
 
     public interface IPhotonPeerListener
     {

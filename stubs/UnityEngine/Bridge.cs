@@ -61,7 +61,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                Engine.Report(e.InnerException);
             }
             return null;
         }

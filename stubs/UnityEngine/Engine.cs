@@ -41,10 +41,13 @@ namespace UnityEngine
             }
             catch (TargetInvocationException ex)
             {
-                Debug.LogError(ex.InnerException.GetType().Name + ": " + ex.InnerException.Message + "\n" + ex.InnerException.StackTrace);
+                Report(ex.InnerException);
             }
             return true;
         }
+
+        /// <summary>An exception in a script is logged, as Unity does, and the frame goes on.</summary>
+        internal static void Report(Exception e) => Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 
         static MethodInfo Method(Type type, string name)
         {
@@ -162,14 +165,14 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Instantiate(original, null);
 
-        /// <summary>A prefab builds a fresh copy; a component instantiates its object and returns its copy.</summary>
+        /// <summary>A prefab builds a fresh copy.</summary>
         public static Object Instantiate(Object original, Transform parent)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = (GameObject)original;
             if (source.builder == null) throw new NotSupportedException("Only prefabs registered by the start can be instantiated");
             GameObject copy = source.builder();
             if (parent != null) copy.transform.SetParent(parent, false);
-            return original is Component ? copy.GetComponent(original.GetType()) : copy;
+            return copy;
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
@@ -322,7 +325,6 @@ namespace UnityEngine
             if (gameObject.activeInHierarchy) Engine.Wake(gameObject);
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
 
@@ -389,7 +391,6 @@ namespace UnityEngine
 
         public static Object Load(string path) => assets.TryGetValue(path, out Object asset) ? asset : null;
         public static Object Load(string path, Type type) => type.IsInstanceOfType(Load(path)) ? Load(path) : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
 
         public static T[] LoadAll<T>(string folder) where T : Object =>
             assets.Where(a => a.Key.StartsWith(folder + "/") && a.Value is T).Select(a => (T)a.Value).ToArray();
@@ -427,7 +428,6 @@ namespace UnityEngine
         public static string GetString(string key) => HasKey(key) ? Values[key] : "";
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class LayerMask
