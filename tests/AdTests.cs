@@ -31,12 +31,12 @@ public class AdTests
     {
         Player player = new Player(1);
         player.Do("wait 0.1");
-        string start = player.Call("UnityEngine", "com.ad3839.adunion.HykbAdUnionVideo", "Fail", "no fill") + player.Do("wait 0.1", "look");
+        string start = player.Call("com.ad3839.adunion.HykbAdUnionVideo", "Fail", "no fill") + player.Do("wait 0.1", "look");
         Assert.Contains("-onVideoAdFailed-", start);
         Assert.DoesNotContain("广告加载失败", start);
 
         player.Do("wait 6");
-        player.Call("UnityEngine", "com.ad3839.adunion.HykbAdUnionVideo", "Fail", "no fill");
+        player.Call("com.ad3839.adunion.HykbAdUnionVideo", "Fail", "no fill");
         Assert.Contains("LabbyUIForm/Hint: 广告加载失败", player.Do("look"));
     }
 

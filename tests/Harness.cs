@@ -43,14 +43,13 @@ public sealed class Player
         return lines;
     }
 
-    Type Find(string assembly, string type) => context.Assemblies.First(a => a.GetName().Name == assembly).GetType(type);
-
-    /// <summary>Calls a static method of a class loaded in this game and returns what it printed.</summary>
-    public string Call(string assembly, string type, string method, params object[] args)
+    /// <summary>Calls a static method of a stand-in class in this game's engine and returns what it printed.</summary>
+    public string Call(string type, string method, params object[] args)
     {
-        var log = (System.Collections.Generic.List<string>)Find("UnityEngine", "UnityEngine.Engine").GetField("Log").GetValue(null);
+        Assembly engine = context.Assemblies.First(a => a.GetName().Name == "UnityEngine");
+        var log = (System.Collections.Generic.List<string>)engine.GetType("UnityEngine.Engine").GetField("Log").GetValue(null);
         int from = log.Count;
-        Find(assembly, type).GetMethod(method).Invoke(null, args);
+        engine.GetType(type).GetMethod(method).Invoke(null, args);
         return string.Join("\n", log.Skip(from));
     }
 
@@ -58,9 +57,9 @@ public sealed class Player
     public Player Register(string name)
     {
         Look("[RegisterBtn]");
+        // The connection takes real time; a login sent before it is lost.
         for (int i = 0; i < 600 && !printed.ToString().Split('\n').Contains("Connect"); i++) Do("wait 0.1");
-        // The word list loads in real time; until then the form answers 异常 and stays open.
-        for (int i = 0; i < 100 && Do("look").Contains("[RegisterBtn]"); i++) Do("type Username " + name, "tap RegisterBtn", "wait 0.1");
+        Do("type Username " + name, "tap RegisterBtn");
         Look("LabbyUIForm/Hint: ");
         return this;
     }
@@ -82,11 +81,9 @@ public sealed class Player
     }
 
     /// <summary>Runs several games side by side for the given seconds.</summary>
-    public static string Wait(double seconds, params Player[] players)
+    public static void Wait(double seconds, params Player[] players)
     {
-        string log = "";
-        for (double t = 0; t < seconds - 1e-6; t += 0.1) foreach (Player p in players) log += p.Do("wait 0.1") + "\n";
-        return log;
+        for (double t = 0; t < seconds - 1e-6; t += 0.1) foreach (Player p in players) p.Do("wait 0.1");
     }
 }
 

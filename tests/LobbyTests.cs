@@ -26,9 +26,7 @@ public class LobbyTests
         player.Do("wait 6");
         Assert.Contains("RegisterHint: 用户名错误", player.Do("tap RegisterBtn", "look"));
         Assert.Contains("RegisterHint: 用户名错误", player.Do("type Username abcdefghijk", "tap RegisterBtn", "look"));
-        string refused = "";
-        for (int i = 0; i < 100 && !refused.Contains("敏感"); i++) refused = player.Do("type Username 我是客服", "tap RegisterBtn", "wait 0.1", "look");
-        Assert.Contains("RegisterHint: 用户名存在敏感词汇", refused);
+        Assert.Contains("RegisterHint: 用户名存在敏感词汇", player.Do("type Username 我是客服", "tap RegisterBtn", "look"));
         player.Do("type Username abcdefghij", "tap RegisterBtn");
         string accepted = player.Look("Hint: 登录成功");
         Assert.Contains("LabbyUIForm/Hint: 登录成功", accepted);
