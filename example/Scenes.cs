@@ -303,6 +303,7 @@ namespace Example
         static void AdTestScene()
         {
             main ads = Obj("main").AddComponent<main>();
+            Obj("ADController").AddComponent<ADController>();
             GameObject canvas = Obj("Canvas");
             foreach (string button in new[] { "InitButton", "InitInterstitial", "ShowInterstitial", "InitReward", "ShowReward" })
                 Obj(button, canvas).AddComponent<Button>();

@@ -20,6 +20,8 @@ public class AdTests
             "tap InitFullScreen", "tap ShowFullScreen", "tap SplashButton", "tap NativeButton");
         Assert.Contains("Toast: sdk init success", shown);
         Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", shown);
+        Assert.Contains("-onVideoAdClosed-", shown);
+        Assert.DoesNotContain("Error", shown);
         Assert.Contains("Ad: interstitial YOUR_INTERSTITIAL_CODE_ID shown", shown);
         Assert.Contains("Ad: full screen video YOUR_FULLSCREEN_CODE_ID shown", shown);
         Assert.Contains("Ad: splash YOUR_SPLASH_CODE_ID shown", shown);
