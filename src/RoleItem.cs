@@ -50,7 +50,10 @@ public class RoleItem : MonoBehaviour
                 int currMoney = MonoSingleton<LabbyManager>.Instance.money - price;
                 MonoSingleton<LabbyManager>.Instance.StoreMoney(currMoney);
 
+                // A bought role is selected at once, as reselecting it later does nothing.
                 PlayerPrefs.SetInt("Role", roleID);
+                MonoSingleton<LabbyManager>.Instance.skinController.UpdateMesh(roleID);
+                MonoSingleton<LabbyManager>.Instance.SetRole(roleID);
                 MonoSingleton<LabbyManager>.Instance.myRoleList.Add(roleID);
                 // Owned roles persist as a comma list, e.g. "0" becomes "0,3" after buying role 3.
                 PlayerPrefs.SetString("HaveRole", PlayerPrefs.GetString("HaveRole") + "," + roleID);

@@ -56,10 +56,12 @@ public class LobbyTests
         using Server server = new Server();
         Player player = new Player(server.Port).Register("Alice");
         Assert.Contains("LabbyUIForm/Coin: 20", player.Do("look"));
-        string bought = player.Do("tap Role1", "wait 0.1", "look");
+        string bought = player.Do("tap Role1", "look");
         Assert.Contains("LabbyUIForm/Coin: 10", bought);
         Assert.Contains("Hint: 购买成功", bought);
         Assert.Contains("Role1/Text: 选择", bought);
+        Assert.Contains("Model skin 1", bought);
+        Assert.Contains("Hint: 应用成功", player.Look("Hint: 应用成功"));
         Assert.Contains("Hint: 金币不足", player.Do("tap Role2", "look"));
 
         player.Do("tap Role0");
