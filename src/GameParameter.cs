@@ -183,8 +183,11 @@ public class GameParameter : MonoBehaviour
     /// </summary>
     public void PlayerQuit(int playerID)
     {
-        //销毁退出玩家实例
-        Destroy(playerControllerDic[playerID].gameObject);
+        //销毁退出玩家实例; a player who passed was destroyed then
+        if (playerControllerDic[playerID] != null)
+        {
+            Destroy(playerControllerDic[playerID].gameObject);
+        }
 
         //移除数据
         gameParamList.Remove(gameParamList.Find(e => e.playerID == playerID));

@@ -175,6 +175,22 @@ public class GameTests
     }
 
     [Fact]
+    public void APlayerWhoPassedAndLeavesIsDroppedFromTheOthersScores()
+    {
+        using Server server = new Server(2);
+        (Player alice, Player bob) = Pair(server);
+        alice.Do("down LeftKickOut", "down RightKickOut");
+        Player.Wait(4, alice, bob);
+        // The server sees Alice leave once she has been silent for three seconds of real time.
+        string left = "";
+        for (int i = 0; i < 40; i++, System.Threading.Thread.Sleep(100)) left += bob.Do("wait 0.1");
+        Assert.DoesNotContain("Exception", left);
+        Drive(bob, 4);
+        string board = bob.Look("Score/Board/Item0/Username: Bob");
+        Assert.DoesNotContain("Item1", board);
+    }
+
+    [Fact]
     public void AfterTheFinalScoreAWatchedVideoPaysTwentyCoinsAndBackReturnsToTheLobbyWhileTheOthersSeeTheQuit()
     {
         using Server server = new Server(2);

@@ -138,7 +138,7 @@ namespace UnityEngine
             {
                 if (c.awake) Send(c, "OnDestroy");
                 c.destroyed = true;
-                c.gameObject.components.Remove(c);
+                c.go.components.Remove(c);
             }
             else o.destroyed = true;
         }
@@ -244,13 +244,19 @@ namespace UnityEngine
     {
         internal GameObject go;
         internal bool awake, started;
-        public GameObject gameObject => go;
+        /// <summary>As in Unity, a destroyed component no longer reaches its object.</summary>
+        public GameObject gameObject => destroyed ? throw new MissingReferenceException("The " + GetType().Name + " has been destroyed but is still accessed") : go;
         public Transform transform => go.transform;
         public string tag => go.tag;
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive) => go.GetComponentsInChildren(type, includeInactive);
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Behaviour : Component
