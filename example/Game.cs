@@ -59,8 +59,15 @@ namespace Example
             if (wait > 0) Thread.Sleep(wait);
         }
 
-        /// <summary>Runs one command and returns what was printed meanwhile.</summary>
+        /// <summary>Runs one command, on the game's thread, and returns what was printed meanwhile.</summary>
         public string Do(string command)
+        {
+            string printed = null;
+            Engine.OnGameThread(() => printed = Act(command));
+            return printed;
+        }
+
+        string Act(string command)
         {
             int from = Engine.Log.Count;
             string[] words = command.Trim().Split(' ', 3);

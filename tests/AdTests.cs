@@ -16,7 +16,7 @@ public class AdTests
         Assert.Equal(3, before.Split('\n').Count(l => l == "Toast: 请先初始化"));
         Assert.Contains("Alice (UnityEngine.Sprite)", before);
 
-        string shown = player.Do("tap InitButton", "tap InitReward", "tap ShowReward", "tap InitInterstitial", "tap ShowInterstitial",
+        string shown = player.Do("tap InitButton", "tap InitReward", "tap ShowReward", "wait 0.1", "tap InitInterstitial", "tap ShowInterstitial",
             "tap InitFullScreen", "tap ShowFullScreen", "tap SplashButton", "tap NativeButton");
         Assert.Contains("Toast: sdk init success", shown);
         Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", shown);
@@ -39,7 +39,7 @@ public class AdTests
 
         player.Do("wait 6");
         player.Call("com.ad3839.adunion.HykbAdUnionVideo", "Fail", "no fill");
-        Assert.Contains("LabbyUIForm/Hint: 广告加载失败", player.Do("look"));
+        Assert.Contains("LabbyUIForm/Hint: 广告加载失败", player.Do("wait 0.1", "look"));
     }
 
     [Fact]

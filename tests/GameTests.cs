@@ -206,7 +206,7 @@ public class GameTests
             Player.Wait(3.5, alice, bob);
         }
         Assert.Contains("Score/Board/Item1/Username", bob.Do("look"));
-        Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", alice.Do("tap WatchAD"));
+        Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", alice.Do("tap WatchAD", "wait 0.1"));
         string lobby = alice.Do("tap BackBtn") + alice.Until("Scene: LabbyScene") + alice.Do("wait 0.5", "look");
         Assert.Contains("Ad: reward video YOUR_REWARD_CODE_ID shown", lobby);
         Assert.Contains("LabbyUIForm/Coin: 20", lobby);

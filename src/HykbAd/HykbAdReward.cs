@@ -1,3 +1,4 @@
+using System.Threading;
 using UnityEngine;
 
 namespace HykbAd
@@ -47,6 +48,10 @@ namespace HykbAd
         {
             public HykbRewardVideoAdListener() : base("com.ad3839.adunion.listener.HykbRewardVideoAdListener") { }
 
+            // The SDK calls back on a Java thread; what touches Unity is posted to the game's
+            // thread, where this listener is made.
+            private SynchronizationContext unityContext = SynchronizationContext.Current;
+
             void onVideoAdLoaded()
             {
                 Debug.Log("-onVideoAdLoaded-");
@@ -63,10 +68,13 @@ namespace HykbAd
                 Debug.Log("-onVideoAdFailed-");
                 // The failure hint appears only when a lobby manager exists. Elsewhere the failure
                 // is just logged.
-                if (MonoSingleton<LabbyManager>.Instance!=null)
+                unityContext.Post(delegate
                 {
-                    MonoSingleton<LabbyManager>.Instance.labbyUIForm.PopupHint("广告加载失败", Color.white);
-                }
+                    if (MonoSingleton<LabbyManager>.Instance!=null)
+                    {
+                        MonoSingleton<LabbyManager>.Instance.labbyUIForm.PopupHint("广告加载失败", Color.white);
+                    }
+                }, null);
 
             }
 
@@ -90,7 +98,7 @@ namespace HykbAd
             void onVideoAdComplete()
             {
                 Debug.Log("-onVideoAdComplete-");
-                MonoSingleton<ADController>.Instance.SetAward();
+                unityContext.Post(delegate { MonoSingleton<ADController>.Instance.SetAward(); }, null);
             }
         }
         #endregion

@@ -3,9 +3,11 @@
 // host API, used by the start (example/) to register scenes, prefabs and art and to run frames.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -81,8 +83,34 @@ namespace UnityEngine
                 if (!c.started && c.awake && Live(c)) { c.started = true; Send(c, "Start"); }
         }
 
-        /// <summary>One frame of dt seconds: Start, FixedUpdate steps with physics, Update, coroutines, LateUpdate, then destroys and scene loads.</summary>
-        public static void Frame(float dt)
+        /// <summary>Unity's context on the game's thread: work posted to it from another thread runs in the next frame, after Update.</summary>
+        class GameThreadContext : SynchronizationContext
+        {
+            internal readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback work, object state) => posted.Enqueue((work, state));
+        }
+
+        static readonly GameThreadContext gameThread = new GameThreadContext();
+
+        /// <summary>Runs the host's input on the game's thread, whose current context is Unity's.</summary>
+        public static void OnGameThread(Action action)
+        {
+            SynchronizationContext outer = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(gameThread);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(outer);
+            }
+        }
+
+        /// <summary>One frame of dt seconds: Start, FixedUpdate steps with physics, Update, posted work, coroutines, LateUpdate, then destroys and scene loads.</summary>
+        public static void Frame(float dt) => OnGameThread(() => RunFrame(dt));
+
+        static void RunFrame(float dt)
         {
             StartPending();
             Time.time += dt;
@@ -95,6 +123,17 @@ namespace UnityEngine
             Time.deltaTime = dt;
             StartPending();
             Broadcast("Update");
+            while (gameThread.posted.TryDequeue(out (SendOrPostCallback work, object state) posted))
+            {
+                try
+                {
+                    posted.work(posted.state);
+                }
+                catch (Exception e)
+                {
+                    Report(e);
+                }
+            }
             foreach (Coroutine c in coroutines.ToList()) c.Step();
             Broadcast("LateUpdate");
             EndOfFrame();
