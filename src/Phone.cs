@@ -18,12 +18,12 @@ public class Phone : MonoBehaviour
     {
         if (currentPhoneTime > 0)
         {
+            int lastSecond = (int)currentPhoneTime;
             currentPhoneTime -= Time.deltaTime;
             ring.fillAmount = currentPhoneTime / phoneTime;
 
-            // Playback is requested every fixed step while the truncated time is 14, 10 or 5, not
-            // once per second.
-            if ((int)currentPhoneTime == 14 || (int)currentPhoneTime == 10 || (int)currentPhoneTime == 5)
+            // Playback is requested once, on the step where the truncated time reaches 14, 10 or 5.
+            if ((int)currentPhoneTime != lastSecond && ((int)currentPhoneTime == 14 || (int)currentPhoneTime == 10 || (int)currentPhoneTime == 5))
             {
                 // Picks one of four clips named after the portrait, e.g. name0 to name3.
                 MonoSingleton<AudioController>.Instance.AudioPlay(audioName, audioName + Random.Range(0, 4));
