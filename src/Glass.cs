@@ -133,7 +133,7 @@ public class Glass : MonoBehaviour
         List<GameObject> pieces = new List<GameObject>();
         // Indexed in the same order as the meshes, so the order of points in GenMesh and this
         // table must stay matched.
-        Vector3[] forcePoint = { new Vector3(-10, -10, 50), new Vector3(10, 10, 50), new Vector3(10, 10, 50), new Vector3(-10, 10, 50) };
+        Vector3[] forcePoint = { new Vector3(-10, -10, 50), new Vector3(10, -10, 50), new Vector3(-10, 10, 50), new Vector3(10, 10, 50) };
 
         int i = 0;
         foreach (Mesh m in meshes)
