@@ -105,10 +105,10 @@ public class LabbyManager : MonoSingleton<LabbyManager>
             }
             loginRequest.roleID = PlayerPrefs.GetInt("Role");
             loginRequest.version = Application.version;
-            // The ID is the peer ID followed by 0 to 999 as digits, without padding. For example,
-            // peer 12 with 345 gives 12345, and with 5 gives 125. A result past int range makes
+            // The ID is the peer ID followed by 0 to 999 as three digits. For example, peer 12
+            // with 345 gives 12345, and with 5 gives 12005. A result past int range makes
             // int.Parse throw.
-            loginRequest.playerID = int.Parse(PhotonEngine.Peer.PeerID + "" + UnityEngine.Random.Range(0, 1000));
+            loginRequest.playerID = int.Parse(PhotonEngine.Peer.PeerID + "" + UnityEngine.Random.Range(0, 1000).ToString("000"));
 
             if (!PlayerPrefs.HasKey("Username"))
             {
