@@ -49,11 +49,11 @@ public class PlayerBody : MonoBehaviour
                 // Sent right away so others see the teleport without waiting for the next sync.
                 playerParameter.SendParam();
             }
-            else if (other.tag.Equals("Archive"))
+            else if (other.tag.Equals("Archive") && other.GetComponent<ArchivePoint>() != null)
             {
                 archivePos = other.GetComponent<ArchivePoint>().revivePos;
-                // Removes only the component; a second touch finds no ArchivePoint and the
-                // GetComponent call returns null.
+                // Removes only the component, so a second touch finds no ArchivePoint and is
+                // ignored.
                 Destroy(other.GetComponent<ArchivePoint>());
             }
         }
