@@ -40,11 +40,13 @@ public class Sensitive : MonoBehaviour
         if (result.error != null)
         {
             Debug.Log("Error");
+            result.Dispose();
             yield break;
         }
         else
         {
             GameStatus gameStatus = JsonUtility.FromJson<GameStatus>(result.text);
+            result.Dispose();
             string sensitive = DecodeBase64(Encoding.UTF8, gameStatus.data);
             // Words are separated by '|'. An empty entry would match every name, since Contains of
             // an empty string is true.

@@ -12,12 +12,16 @@ namespace UnityEngine
 {
     public class WWW
     {
+        readonly HttpClient client = new HttpClient();
         readonly Task<string> download;
 
         public WWW(string url)
         {
-            download = url.StartsWith("file://") ? ReadFile(new Uri(url).LocalPath) : new HttpClient().GetStringAsync(url);
+            download = url.StartsWith("file://") ? ReadFile(new Uri(url).LocalPath) : client.GetStringAsync(url);
         }
+
+        /// <summary>Ends the download and frees its connection.</summary>
+        public void Dispose() => client.Dispose();
 
         /// <summary>A local file is read at once, as it takes no time worth a frame.</summary>
         static Task<string> ReadFile(string path)
