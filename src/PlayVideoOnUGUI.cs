@@ -12,11 +12,11 @@ public class PlayVideoOnUGUI : MonoBehaviour
     public GameObject advice;
     void FixedUpdate()
     {
-        // Each fixed step while paused starts another coroutine, so the scene load is requested
-        // several times.
+        // Once paused, one coroutine waits for the scene load and the steps stop here.
         if (videoPlayer.isPaused)
         {
             StartCoroutine(WaitLoadScene());
+            enabled = false;
             return;
         }
         rawImage.texture = videoPlayer.texture;
