@@ -183,7 +183,8 @@ public class GameParameter : MonoBehaviour
     /// </summary>
     public void PlayerQuit(int playerID)
     {
-        //销毁退出玩家实例; a player who passed was destroyed then
+        //销毁退出玩家实例
+        // A player who passed lost the chair then, so there is nothing left to destroy.
         if (playerControllerDic[playerID] != null)
         {
             Destroy(playerControllerDic[playerID].gameObject);

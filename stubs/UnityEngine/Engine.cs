@@ -86,8 +86,24 @@ namespace UnityEngine
         /// <summary>Unity's context on the game's thread: work posted to it from another thread runs in the next frame, after Update.</summary>
         class GameThreadContext : SynchronizationContext
         {
-            internal readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+            readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
             public override void Post(SendOrPostCallback work, object state) => posted.Enqueue((work, state));
+
+            /// <summary>A posted script's exception is logged, as Unity does, and the rest still run.</summary>
+            internal void RunPosted()
+            {
+                while (posted.TryDequeue(out (SendOrPostCallback work, object state) next))
+                {
+                    try
+                    {
+                        next.work(next.state);
+                    }
+                    catch (Exception e)
+                    {
+                        Report(e);
+                    }
+                }
+            }
         }
 
         static readonly GameThreadContext gameThread = new GameThreadContext();
@@ -123,17 +139,7 @@ namespace UnityEngine
             Time.deltaTime = dt;
             StartPending();
             Broadcast("Update");
-            while (gameThread.posted.TryDequeue(out (SendOrPostCallback work, object state) posted))
-            {
-                try
-                {
-                    posted.work(posted.state);
-                }
-                catch (Exception e)
-                {
-                    Report(e);
-                }
-            }
+            gameThread.RunPosted();
             foreach (Coroutine c in coroutines.ToList()) c.Step();
             Broadcast("LateUpdate");
             EndOfFrame();
