@@ -115,13 +115,13 @@ public class GameParameter : MonoBehaviour
         currentLevelType = type;
         MonoSingleton<GameManager>.Instance.gameState = GameState.Playing;
 
-        ReastRoom();
-        ReastPlayerParam();
-        ReastCamera();
-        ReastOtherParam();
+        ResetRoom();
+        ResetPlayerParam();
+        ResetCamera();
+        ResetOtherParam();
     }
 
-    private void ReastRoom()
+    private void ResetRoom()
     {
         if (currentRoom != null)
         {
@@ -137,15 +137,13 @@ public class GameParameter : MonoBehaviour
     /// The room needs at least as many spawn points as players. Only the local player's body gets
     /// PlayerBody.
     /// </summary>
-    private void ReastPlayerParam()
+    private void ResetPlayerParam()
     {
         playerControllerDic.Clear();
         for (int i = 0; i < gameParamList.Count; i++)
         {
-            GameObject playerObj;
-            PlayerController playerController;
-            playerObj = Instantiate(playerPrefab);
-            playerController = playerObj.GetComponent<PlayerController>();
+            GameObject playerObj = Instantiate(playerPrefab);
+            PlayerController playerController = playerObj.GetComponent<PlayerController>();
 
             playerController.PlayerRigidbody.transform.position = currentRoom.SpawnPoint[i].position;
             playerController.usernameText.text = gameParamList[i].username;
@@ -159,7 +157,7 @@ public class GameParameter : MonoBehaviour
         }
     }
 
-    private void ReastCamera()
+    private void ResetCamera()
     {
         // The local player must be in gameParamList, or this lookup throws.
         cameraFollow.target = playerControllerDic[MonoSingleton<PlayerManager>.Instance.localPlayerID].PlayerRigidbody.transform;
@@ -170,7 +168,7 @@ public class GameParameter : MonoBehaviour
         cameraFollow.transform.position = currentRoom.Pos;
     }
 
-    private void ReastOtherParam()
+    private void ResetOtherParam()
     {
         gameTime = currentRoom.GameTime;
         MonoSingleton<AudioController>.Instance.BGMPlay(currentRoom.bgmName);
