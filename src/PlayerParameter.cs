@@ -29,37 +29,34 @@ public class PlayerParameter : MonoBehaviour
         serializer.Serialize(textWriter, localSyncParam);
         textWriter.Close();
 
-        string xmlString = textWriter.ToString();
-
-
-        syncRequest.param = xmlString;
+        syncRequest.param = textWriter.ToString();
         syncRequest.DefaultRquest();
     }
 
     public void SyncPlayerParam(string playerParamString)
     {
         XmlSerializer serializer = new XmlSerializer(typeof(SyncParam));
-        SyncParam battleParam; 
+        SyncParam syncParam;
 
         using (TextReader textReader = new StringReader(playerParamString))
         using (XmlReader xmlReader = XmlReader.Create(textReader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
         {
-            battleParam = (SyncParam) serializer.Deserialize(xmlReader);
+            syncParam = (SyncParam) serializer.Deserialize(xmlReader);
         }
 
         // Messages for players that have no controller yet are dropped.
-        if (gameParameter.playerControllerDic.ContainsKey(battleParam.playerID))
+        if (gameParameter.playerControllerDic.ContainsKey(syncParam.playerID))
         {
             // The local player's own transform is not overwritten by its echo; only the sync
             // parameters are stored.
-            if (battleParam.playerID != localSyncParam.playerID)
+            if (syncParam.playerID != localSyncParam.playerID)
             {
-                gameParameter.playerControllerDic[battleParam.playerID].PlayerRigidbody.transform.rotation = Quaternion.Euler(battleParam.rot);
+                gameParameter.playerControllerDic[syncParam.playerID].PlayerRigidbody.transform.rotation = Quaternion.Euler(syncParam.rot);
 
-                gameParameter.playerControllerDic[battleParam.playerID].PlayerRigidbody.transform.position = battleParam.pos;
+                gameParameter.playerControllerDic[syncParam.playerID].PlayerRigidbody.transform.position = syncParam.pos;
             }
 
-            gameParameter.playerControllerDic[battleParam.playerID].syncParam = battleParam;
+            gameParameter.playerControllerDic[syncParam.playerID].syncParam = syncParam;
         }
     }
 }
