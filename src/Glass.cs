@@ -67,7 +67,7 @@ public class Glass : MonoBehaviour
             vertices4.Add(vertice);
         }
 
-        List<Vector3>[] ar = { vertices1, vertices2, vertices3, vertices4 };
+        List<Vector3>[] pieceVertices = { vertices1, vertices2, vertices3, vertices4 };
 
         // One random cut per break, shared by all four pieces so their inner edges line up.
         float randomX = Random.Range(-0.2f, 0.2f);
@@ -76,7 +76,7 @@ public class Glass : MonoBehaviour
         Vector3[] points = { new Vector3(0.5f, 0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, -0.5f, 0) };
 
         int i = 0;
-        foreach (List<Vector3> v in ar)
+        foreach (List<Vector3> v in pieceVertices)
         {
             int j = 0;
             foreach (Vector3 vertice in vertices)

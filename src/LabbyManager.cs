@@ -36,9 +36,9 @@ public class LabbyManager : MonoSingleton<LabbyManager>
         matchRequest.DefaultRquest();
     }
 
-    public void SetRole(int roelID)
+    public void SetRole(int roleID)
     {
-        roleRequest.roleID = roelID;
+        roleRequest.roleID = roleID;
         roleRequest.DefaultRquest();
     }
 
@@ -108,7 +108,7 @@ public class LabbyManager : MonoSingleton<LabbyManager>
             // The ID is the peer ID followed by 0 to 999 as three digits. For example, peer 12
             // with 345 gives 12345, and with 5 gives 12005. A result past int range makes
             // int.Parse throw.
-            loginRequest.playerID = int.Parse(PhotonEngine.Peer.PeerID + "" + UnityEngine.Random.Range(0, 1000).ToString("000"));
+            loginRequest.playerID = int.Parse(PhotonEngine.Peer.PeerID + "" + Random.Range(0, 1000).ToString("000"));
 
             if (!PlayerPrefs.HasKey("Username"))
             {

@@ -45,7 +45,7 @@ public class RegisterUIForm :MonoBehaviour
                     {
                         hintText.text = "异常";
                         break;
-                    };
+                    }
             }
         }
         else

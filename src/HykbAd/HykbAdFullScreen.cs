@@ -15,13 +15,13 @@ namespace HykbAd
         {
             this.posId = posId;
             //视频广告监听类
-            HykbFullScreenVideoAdListener HykbFullScreenVideoAdListener = new HykbFullScreenVideoAdListener();
+            HykbFullScreenVideoAdListener hykbFullScreenVideoAdListener = new HykbFullScreenVideoAdListener();
 
             AndroidJavaClass cls_AdUnion = new AndroidJavaClass("com.ad3839.adunion.HykbAdUnionFullScreen");
             // The orientation comes from the SDK's own constant, not a hard-coded number.
             int VERTICAL = cls_AdUnion.GetStatic<int>("VERTICAL");
             //从hykb SDK中获取HykbAdUnionFullScreen实例
-            videoAd = new AndroidJavaObject("com.ad3839.adunion.HykbAdUnionFullScreen", HykbContext.GetInstance().GetActivity(), posId, VERTICAL, HykbFullScreenVideoAdListener);
+            videoAd = new AndroidJavaObject("com.ad3839.adunion.HykbAdUnionFullScreen", HykbContext.GetInstance().GetActivity(), posId, VERTICAL, hykbFullScreenVideoAdListener);
         }
 
         /// <summary>

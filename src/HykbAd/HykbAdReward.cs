@@ -16,9 +16,9 @@ namespace HykbAd
         {
             this.posId = posId;
             //视频广告监听类
-            HykbRewardVideoAdListener HykbRewardVideoAdListener = new HykbRewardVideoAdListener();
+            HykbRewardVideoAdListener hykbRewardVideoAdListener = new HykbRewardVideoAdListener();
             //从hykb SDK中获取HykbAdUnionVideo实例
-            videoAd = new AndroidJavaObject("com.ad3839.adunion.HykbAdUnionVideo", HykbContext.GetInstance().GetActivity(), posId, HykbRewardVideoAdListener);
+            videoAd = new AndroidJavaObject("com.ad3839.adunion.HykbAdUnionVideo", HykbContext.GetInstance().GetActivity(), posId, hykbRewardVideoAdListener);
         }
 
         /// <summary>
