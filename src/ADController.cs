@@ -41,7 +41,6 @@ public class ADController : MonoSingleton<ADController>
         if (MonoSingleton<LabbyManager>.Instance != null)
         {
             MonoSingleton<LabbyManager>.Instance.StoreMoney(coins);
-            MonoSingleton<LabbyManager>.Instance.labbyUIForm.SetStoreMoney();
         }
     }
 }
